@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+
+
+
+public enum RewardedVideoType
+{
+
+    Money,
+    Special
+
+}
+
+public class VideoAd : MonoBehaviour
+{
+
+    [SerializeField]
+    private Text m_Cash;
+
+    private void OnEnable()
+    {
+    }
+
+    private void OnDisable()
+    {
+    }
+
+    public void OnMoneyPackClick()
+    {
+    }
+
+    /// <summary>
+    /// Opens the store page and pays 2000 cash straight away.
+    /// </summary>
+    public void RateUs()
+    {
+        Application.OpenURL("market://details?id=" + CRPC.SuperConfigurator.BUNDLE_IDENTIFIER);
+        UIManager.Instance.RecieveCash(2000);
+    }
+
+    /// <summary>
+    /// The reward is given as soon as the video is requested, without waiting for it to finish.
+    /// </summary>
+    public void OnWatchVidoClick()
+    {
+        if (IronSource.Agent.isRewardedVideoAvailable())
+        {
+            IronSource.Agent.showRewardedVideo();
+            OnVideoAdFinished(2000, RewardedVideoType.Money);
+        }
+    }
+
+    private void OnVideoAdFinished(int cash, RewardedVideoType rewardedVideoType)
+    {
+        if (rewardedVideoType == RewardedVideoType.Money)
+        {
+            gameObject.SetActive(false);
+            UIManager.Instance.RecieveCash(cash);
+        }
+    }
+
+}
