@@ -212,8 +212,8 @@ public class CrimeRate : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts dead officers. When the count equals currentPoliceNum, crime is cleared and the
-    /// wanted display is hidden.
+    /// Counts dead officers. When the count equals currentPoliceNum, crime is cleared, the wanted
+    /// display is hidden and the count starts again for the next wave.
     /// </summary>
     public void PoliceDie(GameObject police)
     {
@@ -239,6 +239,7 @@ public class CrimeRate : MonoBehaviour
         {
             currentCrime = 0;
             currentPoliceNum = 0;
+            diedPolice = 0;
             policeIn = false;
             UIManager.Instance.ShowCrime(0);
         }

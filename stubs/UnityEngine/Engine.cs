@@ -236,7 +236,7 @@ namespace UnityEngine
                     copy.SetValue(Copy(array.GetValue(i), map), i);
                 return copy;
             }
-            if (value is Object || type.IsValueType || value is string || !(value is IList || value is IDictionary || type.IsSerializable))
+            if (value is Object || type.IsValueType || value is string || !(value is IList || value is IDictionary || type.IsDefined(typeof(SerializableAttribute))))
                 return value;
             var result = Activator.CreateInstance(type, true);
             if (value is IList list)
