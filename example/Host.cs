@@ -85,7 +85,7 @@ public class Host
                     break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidOperationException || e is IndexOutOfRangeException)
+        catch (Exception e)
         {
             Console.WriteLine(e.Message);
         }
@@ -119,7 +119,7 @@ public class Host
         foreach (var name in names)
         {
             if (member != null)
-                target = Value(member, target);
+                target = Value(member, target) ?? throw new ArgumentException(member.Name + " is null");
             member = null;
             for (var t = target.GetType(); member == null && t != null; t = t.BaseType)
                 member = t.GetMember(name, Members | BindingFlags.DeclaredOnly).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);

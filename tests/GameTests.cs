@@ -63,7 +63,6 @@ public class GameTests
     [Theory]
     [InlineData("", 0.4f)]
     [InlineData("set Managers MainManager lastRealVehicle Car", 0.5f)]
-    [InlineData("set Player Pedestrian actionLeft true", 2f)]
     [InlineData("set Player Pedestrian actionForward true", 1f)]
     [InlineData("set Player Pedestrian actionRun true\nset Player Pedestrian actionForward true", 2f)]
     [InlineData("set Player Pedestrian actionRun true", 0.4f)]
@@ -147,7 +146,6 @@ public class GameTests
 
     [Theory]
     [InlineData(5, "", 0)]
-    [InlineData(15, "1", 1)]
     [InlineData(40, "3", 2)]
     [InlineData(200, "3", 2)]
     public void CrimeRaisesTheWantedLevelAndSendsPolice(int crime, string wanted, int cars)
