@@ -47,8 +47,11 @@ public class GameTests
 
     static float Num(string output, string member, int index = 0) => float.Parse(Got(output, member)[index], CultureInfo.InvariantCulture);
 
-    static float Coord(string output, string member, int axis, int index = 0) =>
-        float.Parse(Got(output, member)[index].Trim('(', ')').Split(", ")[axis], CultureInfo.InvariantCulture);
+    static Vector3 Position(string output, string member, int index = 0)
+    {
+        var p = Got(output, member)[index].Trim('(', ')').Split(", ").Select(c => float.Parse(c, CultureInfo.InvariantCulture)).ToArray();
+        return new Vector3(p[0], p[1], p[2]);
+    }
 
     [Fact]
     public void MealChartButtonsAreFilledFromMealStatic()
@@ -201,7 +204,7 @@ public class GameTests
         Assert.True(float.Parse(lives[0]) < 100000);
         Assert.Equal(lives[0], lives[1]);
         Assert.Equal(lives[0], lives[2]);
-        Assert.True(Coord(output, "Officer.Transform.position", 2, 1) < Coord(output, "Officer.Transform.position", 2, 0) - 1);
+        Assert.True(Position(output, "Officer.Transform.position", 1).z < Position(output, "Officer.Transform.position", 0).z - 1);
     }
 
     [Fact]
@@ -210,8 +213,8 @@ public class GameTests
         // Before they get near, 100 units is within playerLostDistance (150); once near, a third of it is the limit.
         var output = Run(Police + "move Player 0 0 -60\nframes 70\nget PoliceCar(Clone) Transform position\nmove Player 0 0 0\n" +
             "frames 300\nmove Player 0 0 -70\nframes 130\nget PoliceCar(Clone) Transform position\nget CrimeRate CrimeRate policeCar");
-        Assert.Equal(0, Coord(output, "PoliceCar(Clone).Transform.position", 0), 0);
-        Assert.Equal(-49, Coord(output, "PoliceCar(Clone).Transform.position", 0, 1), 0);
+        Assert.Equal(0, Position(output, "PoliceCar(Clone).Transform.position").x, 0);
+        Assert.Equal(-49, Position(output, "PoliceCar(Clone).Transform.position", 1).x, 0);
         Assert.Equal(2, Num(output, "CrimeRate.CrimeRate.policeCar"));
     }
 
@@ -271,8 +274,8 @@ public class GameTests
         Assert.Contains("The phone vibrates", output);
         Assert.Equal("(30.00, 0.00, 30.00)", Got(output, "ParticalContainer.Transform.position")[0]);
         Assert.Equal(new[] { "20", "True", "(30.00, 0.00, 30.00)" }, new[] { "Dust1.ParticleSystem.rateOverTime", "BuildingSound.AudioSource.isPlaying", "BuildingSoundFx.Transform.position" }.Select(m => Got(output, m)[0]));
-        Assert.Equal(-15, Coord(output, "Building.Transform.position", 1), 0);
-        Assert.Equal(-15, Coord(output, "Building.Transform.position", 1, 1), 0);
+        Assert.Equal(-15, Position(output, "Building.Transform.position").y, 0);
+        Assert.Equal(-15, Position(output, "Building.Transform.position", 1).y, 0);
         Assert.Equal("False", Got(output, "Dust1.ParticleSystem.isPlaying")[0]);
         Assert.Equal(new[] { "True", "False" }, Got(output, "Building.Shake.alive"));
         Assert.Contains("DestroyedBuildings: 1", output);
@@ -285,7 +288,7 @@ public class GameTests
         var output = Run("frames 200\nsend RoadProp SetObject true\nframes 60\nget RoadProp Transform position\nget RoadProp Rigidbody useGravity\n" +
             "send RoadProp SetObject false\nget RoadProp Rigidbody velocity\nframes 1\nshow\ncollide RoadProp Walker\nget Walker Pedestrian alive\n" +
             "get Traffic Rigidbody velocity\nget Explosion(Clone) Transform position\nframes 15\nget RoadProp Transform position");
-        Assert.Equal(1, Vector3.Distance(new Vector3(10, 0, 0), new Vector3(Coord(output, "RoadProp.Transform.position", 0), Coord(output, "RoadProp.Transform.position", 1), Coord(output, "RoadProp.Transform.position", 2))), 2);
+        Assert.Equal(1, Vector3.Distance(new Vector3(10, 0, 0), Position(output, "RoadProp.Transform.position")), 2);
         Assert.Equal("False", Got(output, "RoadProp.Rigidbody.useGravity")[0]);
         Assert.Equal("(0.00, 0.00, 10.00)", Got(output, "RoadProp.Rigidbody.velocity")[0]);
         Assert.Contains("Cash: $ 1200", output);
@@ -312,10 +315,10 @@ public class GameTests
             "send PoliceCar(Clone) SetObject true\nframes 60\nget PoliceCar(Clone) CarMotor policeCarData.canMove\nget PoliceCar(Clone) Transform position\n" +
             "send PoliceCar(Clone) SetObject false\nget PoliceCar(Clone) Rigidbody velocity\nframes 1\nget CrimeRate CrimeRate policeCar\nget PoliceCar(Clone) Transform position\n" +
             "collide AiCar Walker\nget Walker Pedestrian alive\ncollide AiCar PoliceCar(Clone)\nget PoliceCar(Clone) Rigidbody velocity\nframes 1\nshow");
-        Assert.True(Coord(output, "AiCar.Transform.position", 0) < 15);
+        Assert.True(Position(output, "AiCar.Transform.position").x < 15);
         Assert.Equal(Got(output, "AiCar.Transform.position")[0], Got(output, "Explosion(Clone).Transform.position")[0]);
         Assert.Equal("False", Got(output, "PoliceCar(Clone).CarMotor.policeCarData.canMove")[0]);
-        Assert.True(Coord(output, "PoliceCar(Clone).Transform.position", 2) < 40);
+        Assert.True(Position(output, "PoliceCar(Clone).Transform.position").z < 40);
         Assert.Equal(new[] { "(0.00, 10.00, 0.00)", "(0.00, 1.00, 0.00)" }, Got(output, "PoliceCar(Clone).Rigidbody.velocity"));
         Assert.Equal("(1.00, 0.00, 40.00)", Got(output, "PoliceCar(Clone).Transform.position")[1]);
         Assert.Equal("2", Got(output, "CrimeRate.CrimeRate.policeCar")[0]);
@@ -341,9 +344,7 @@ public class GameTests
             "get PatrolCar Transform position\nget PatrolPolice(Clone) Transform position");
         Assert.Equal(new[] { "True", "False" }, Got(output, "PatrolCar.MoveObject.canMove"));
         Assert.Equal(waypoint, Num(output, "PatrolCar.MoveObject.progressNum"));
-        var car = new Vector3(Coord(output, "PatrolCar.Transform.position", 0), 0, Coord(output, "PatrolCar.Transform.position", 2));
-        var police = new Vector3(Coord(output, "PatrolPolice(Clone).Transform.position", 0), 0, Coord(output, "PatrolPolice(Clone).Transform.position", 2));
-        Assert.Equal(2, Vector3.Distance(car, police), 2);
+        Assert.Equal(2, Vector3.Distance(Position(output, "PatrolCar.Transform.position"), Position(output, "PatrolPolice(Clone).Transform.position")), 2);
     }
 
     [Fact]
