@@ -17,7 +17,7 @@ public class Host
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Application.persistentDataPath = Directory.CreateDirectory(dataFolder).FullName;
-        IronSource.Agent.videoReady = false;
+        IronSource.Agent.videoReady = IronSource.Agent.videoShown = false;
         Engine.Reset();
         Scene.Build();
         Engine.Load();
@@ -74,7 +74,10 @@ public class Host
                     Message(area, "OnTriggerEnter", entering.GetComponent<Collider>());
                     break;
                 case "video":
-                    IronSource.Agent.videoReady = rest == "yes";
+                    if (rest == "watched")
+                        IronSource.Agent.VideoWatched();
+                    else
+                        IronSource.Agent.videoReady = rest == "yes";
                     break;
                 case "show":
                     foreach (var text in Engine.objects.SelectMany(o => o.GetComponents<UnityEngine.UI.Text>()))

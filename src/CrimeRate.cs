@@ -120,6 +120,8 @@ public class CrimeRate : MonoBehaviour
                     Destroy(tempAi);
                     Destroy(tempCar);
                     currentPoliceNum--;
+                    // The next unit has moved into index i.
+                    i--;
                 }
             }
             // Refills toward PoliceNeeded after any units were dropped.
@@ -313,8 +315,10 @@ public class CrimeRate : MonoBehaviour
                 var tempCar = policeCar[i];
 
                 policeCar.RemoveAt(i);
+                policeAi.RemoveAt(i);
                 gotNear.RemoveAt(i);
                 policeInsideCar.RemoveAt(i);
+                aiDistance.RemoveAt(i);
                 Destroy(tempCar);
             }
         }

@@ -198,7 +198,7 @@ public class DestroyRoadProps : MonoBehaviour
                 if (ped)
                 {
                     Vector3 carPos = CRPC.Pedestrian.MAIN_PEDESTRIAN.transform.position;
-                    ped.Hit(-carPos, 2f, 1000f, true, false, false, true, "Hit from wind");
+                    ped.Hit(ped.transform.position - carPos, 2f, 1000f, true, false, false, true, "Hit from wind");
                 }
             }
         }

@@ -203,10 +203,9 @@ public class MagnetEffect : MonoBehaviour
                 Pedestrian _g = col.gameObject.GetComponent<Pedestrian>();
                 if (_g)
                 {
-                    // The direction passed is the negated player position rather than an offset
-                    // from this object.
-                    Vector3 dir = Pedestrian.MAIN_PEDESTRIAN.transform.position;
-                    _g.Hit(-dir, 2, 1000, true, false, false, true, "Hit from wind");
+                    // The pedestrian is thrown away from this object.
+                    Vector3 dir = _g.transform.position - transform.position;
+                    _g.Hit(dir, 2, 1000, true, false, false, true, "Hit from wind");
                 }
             }
 

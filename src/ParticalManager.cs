@@ -49,7 +49,7 @@ public class ParticalManager : MonoBehaviour
             else
             {
 
-                fade = true;
+                fade = false;
                 _emission[i].rateOverTime = 0;
             }
         }
@@ -68,7 +68,7 @@ public class ParticalManager : MonoBehaviour
 
     private IEnumerator stopDelay()
     {
-        fade = false;
+        fade = true;
         yield return new WaitForSeconds(5);
         for (int i = 0; i < pSystem.Length; i++)
         {

@@ -20,10 +20,12 @@ public class VideoAd : MonoBehaviour
 
     private void OnEnable()
     {
+        IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
     }
 
     private void OnDisable()
     {
+        IronSourceEvents.onRewardedVideoAdRewardedEvent -= RewardedVideoAdRewardedEvent;
     }
 
     public void OnMoneyPackClick()
@@ -40,15 +42,19 @@ public class VideoAd : MonoBehaviour
     }
 
     /// <summary>
-    /// The reward is given as soon as the video is requested, without waiting for it to finish.
+    /// The reward is given when the ad network reports that the video was watched to its end.
     /// </summary>
     public void OnWatchVidoClick()
     {
         if (IronSource.Agent.isRewardedVideoAvailable())
         {
             IronSource.Agent.showRewardedVideo();
-            OnVideoAdFinished(2000, RewardedVideoType.Money);
         }
+    }
+
+    private void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
+    {
+        OnVideoAdFinished(2000, RewardedVideoType.Money);
     }
 
     private void OnVideoAdFinished(int cash, RewardedVideoType rewardedVideoType)

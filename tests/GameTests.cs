@@ -214,7 +214,7 @@ public class GameTests
         var output = Run(Police + "move Player 0 0 -60\nframes 70\nget PoliceCar(Clone) Transform position\nmove Player 0 0 0\n" +
             "frames 300\nmove Player 0 0 -70\nframes 130\nget PoliceCar(Clone) Transform position\nget CrimeRate CrimeRate policeCar");
         Assert.Equal(0, Position(output, "PoliceCar(Clone).Transform.position").x, 0);
-        Assert.Equal(-49, Position(output, "PoliceCar(Clone).Transform.position", 1).x, 0);
+        Assert.Equal(-50, Position(output, "PoliceCar(Clone).Transform.position", 1).x, 0);
         Assert.Equal(2, Num(output, "CrimeRate.CrimeRate.policeCar"));
     }
 
@@ -222,9 +222,12 @@ public class GameTests
     public void ReSpawnCarReplacesACarAndResetCrimeRemovesAll()
     {
         var output = Run(Police + "move Player 0 0 20\nsend CrimeRate ReSpawnCar PoliceCar(Clone)\nframes 1\nsend CrimeRate ReSpawnCar PoliceCar(Clone)\nframes 1\n" +
-            "get PoliceCar(Clone) Transform position\nget CrimeRate CrimeRate policeCar\nsend CrimeRate ResetCrime\nframes 1\nget CrimeRate CrimeRate policeCar\nget Officer Transform position\nshow");
+            "get PoliceCar(Clone) Transform position\nget CrimeRate CrimeRate policeCar\nsend CrimeRate DestroyCar PoliceCar(Clone)\nframes 1\nget CrimeRate CrimeRate policeCar\nget CrimeRate CrimeRate policeAi\n" +
+            "send CrimeRate ResetCrime\nframes 1\nget CrimeRate CrimeRate policeCar\nget Officer Transform position\nshow");
         Assert.Equal("(-49.00, 0.00, 0.00)", Got(output, "PoliceCar(Clone).Transform.position")[0]);
-        Assert.Equal(new[] { "2", "0" }, Got(output, "CrimeRate.CrimeRate.policeCar"));
+        // DestroyCar drops the whole unit, its officer too, so the parallel lists stay in step.
+        Assert.Equal(new[] { "2", "1", "0" }, Got(output, "CrimeRate.CrimeRate.policeCar"));
+        Assert.Equal("1", Got(output, "CrimeRate.CrimeRate.policeAi")[0]);
         Assert.Contains("unknown object: Officer", output);
         Assert.Contains("WantedLevel: 0 (hidden)", output);
     }
@@ -366,13 +369,13 @@ public class GameTests
     [Fact]
     public void RateUsAndWatchingAVideoPay()
     {
-        var output = Run("frames 1\nsend VideoAdPanel RateUs\nshow\nsend VideoAdPanel OnWatchVidoClick\nshow\nvideo yes\n" +
-            "send VideoAdPanel OnWatchVidoClick\nget VideoAdPanel GameObject activeSelf\nshow");
+        // The video pays only once the ad network reports that it was watched to its end.
+        var output = Run("frames 1\nset Health Health currentLife 50\nsend VideoAdPanel OnWatchVidoClick\nvideo yes\nsend Health GetHealth PIZZA\n" +
+            "send VideoAdPanel OnWatchVidoClick\nshow\nvideo watched\nget VideoAdPanel GameObject activeSelf\nshow\nvideo watched\nsend VideoAdPanel RateUs\nshow");
         Assert.Contains("OpenURL market://details?id=com.example.citysmash", output);
-        Assert.Equal(2, Regex.Matches(output, "Cash: \\$ 3000").Count);
         Assert.Single(Regex.Matches(output, "IronSource: rewarded video shown"));
         Assert.Equal("False", Got(output, "VideoAdPanel.GameObject.activeSelf")[0]);
-        Assert.Contains("Cash: $ 5000", output);
+        Assert.Equal(new[] { "1000", "3000", "5000" }, Regex.Matches(output, "^Cash: \\$ (\\d+)", RegexOptions.Multiline).Select(m => m.Groups[1].Value));
     }
 
     [Fact]

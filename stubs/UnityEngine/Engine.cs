@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's player loop, which the host (example/) drives: Awake, Start,
-// Update, coroutines, Invoke, Destroy at the end of the frame, and Instantiate's copies.
+// Stand-in for the Unity engine's player loop, which the host (example/) drives: Awake, OnEnable and
+// OnDisable, Start, Update, coroutines, Invoke, Destroy at the end of the frame, and Instantiate's
+// copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,6 +32,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old scene unloads: what was live gets OnDisable.
+            Activated(objects.Where(o => o.activeInHierarchy).Select(o => o.transform).ToList(), false);
             objects.Clear();
             routines.Clear();
             invokes.Clear();
@@ -145,6 +148,20 @@ namespace UnityEngine
                 return;
             c.awoken = true;
             Send(c, "Awake");
+            if (c is Behaviour b && b.enabled)
+                Send(c, "OnEnable");
+        }
+
+        /// <summary>Objects that became active wake (Awake, OnEnable) or get OnEnable; those that went inactive get OnDisable.</summary>
+        internal static void Activated(List<Transform> live, bool active)
+        {
+            if (!loaded)
+                return;
+            foreach (var c in live.Where(t => t.gameObject.inScene).SelectMany(t => t.gameObject.components).ToList())
+                if (active && !c.awoken)
+                    Wake(c);
+                else if (c.awoken && c is Behaviour b && b.enabled)
+                    Send(c, active ? "OnEnable" : "OnDisable");
         }
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body) => Advance(new Routine { owner = owner, body = body });

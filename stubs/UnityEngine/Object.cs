@@ -42,7 +42,16 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => m_Active;
         public bool activeInHierarchy => m_Active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
-        public void SetActive(bool value) => m_Active = value;
+        public void SetActive(bool value)
+        {
+            if (value == m_Active)
+                return;
+            // What is active in the hierarchy while this object is active: it wakes or sleeps.
+            m_Active = true;
+            var live = transform.Self().Where(t => t.gameObject.activeInHierarchy).ToList();
+            m_Active = value;
+            Engine.Activated(live, value);
+        }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
