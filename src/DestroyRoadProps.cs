@@ -63,8 +63,8 @@ public class DestroyRoadProps : MonoBehaviour
     {
         if (alive)
         {
-            // Only props of kind 0 are pulled, and only until they are armed for attack.
-            if (canMove && (int)objIdentity.objProp == 0 && canAttack==false)
+            // Only plastic props are pulled, and only until they are armed for attack.
+            if (canMove && objIdentity.objProp == ObjectProp.plastic && canAttack==false)
             {   
                 MoveTowardMagnet();
             }
@@ -150,7 +150,7 @@ public class DestroyRoadProps : MonoBehaviour
     /// </summary>
     public void SetObject( bool activeState=true)
     {
-        if ((int)objIdentity.objProp == 0)
+        if (objIdentity.objProp == ObjectProp.plastic)
         {
             canMove = activeState;
             if (canMove)
