@@ -209,8 +209,7 @@ public class CrimeRate : MonoBehaviour
 
     private float GetDistance(Transform a, Transform b)
     {
-        float dist = Vector3.Distance(a.position, b.position);
-        return dist;
+        return Vector3.Distance(a.position, b.position);
     }
 
     /// <summary>
@@ -367,10 +366,8 @@ public class CrimeRate : MonoBehaviour
     {
         for (int i = 0; i < policeAi.Count; i++)
         {
-            GameObject temp = policeAi[i];
-            GameObject tempCar = policeCar[i];
-            temp.GetComponent<EnemyController>().DelayShoot();
-            tempCar.GetComponent<CarMotor>().DelayShoot();
+            policeAi[i].GetComponent<EnemyController>().DelayShoot();
+            policeCar[i].GetComponent<CarMotor>().DelayShoot();
         }
     }
 

@@ -84,8 +84,7 @@ public class DestroyRoadProps : MonoBehaviour
             // A car hit always deals 100 damage, enough to destroy the prop from full health.
             damage = 100;
         }
-        var temp = GetComponents<Collider>();
-        foreach (var col in temp)
+        foreach (var col in GetComponents<Collider>())
         {
             col.enabled = true;
         }
@@ -123,7 +122,7 @@ public class DestroyRoadProps : MonoBehaviour
     {
         yield return new WaitForSeconds(waitTime);
         yield return new WaitForSeconds(waitTime);
-        Destroy(transform.gameObject);
+        Destroy(gameObject);
 
     }
 

@@ -70,8 +70,7 @@ public class EnemyController : MonoBehaviour
                 m_Animator.SetInteger("DrivingMode", 2);
                 drivingMode = false;
                 agent.enabled = true;
-                var tempColl = transform.GetComponents<Collider>();
-                foreach (var col in tempColl)
+                foreach (var col in GetComponents<Collider>())
                 {
                     col.enabled = true;
                 }
@@ -189,7 +188,7 @@ public class EnemyController : MonoBehaviour
         GetComponent< Rigidbody >().isKinematic = false;
         agent.enabled = false;
         yield return new WaitForSeconds(.5f);
-        transform.transform.tag = "Untagged";
+        transform.tag = "Untagged";
         CRPC.BasicFunctions.ActivateChildsRigidBody(transform);
         
         yield return new WaitForSeconds(.5f);

@@ -22,7 +22,7 @@ public class ObjectKiller : MonoBehaviour
     private void OnCollisionEnter(Collision col)
     {
         MainManager.MAIN_MANAGER.soundManager.CarHit();
-        if ((gameObject.transform.GetComponent<Rigidbody>().velocity.magnitude) > 2)
+        if (GetComponent<Rigidbody>().velocity.magnitude > 2)
         {
             if (col.collider.tag == "PoliceAI" || col.collider.tag == "PoliceCar")
             {
@@ -61,7 +61,6 @@ public class ObjectKiller : MonoBehaviour
             else
                 destroyRoadProps = col.collider.GetComponent<DestroyRoadProps>();
 
-            Vector3 dir = transform.position;
             if (destroyRoadProps != null)
             {
                 destroyRoadProps.triggerRoadProps(1.0f, true, "HitByCar");

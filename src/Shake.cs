@@ -50,7 +50,7 @@ public class Shake : MonoBehaviour
             }
             else
             {
-                buildingHeight = transform.GetChild(0).transform.GetComponent<Renderer>().bounds.size.y;
+                buildingHeight = transform.GetChild(0).GetComponent<Renderer>().bounds.size.y;
             }
             // The last threshold the height passes sets the stage count, e.g. 45 units gives 3
             // stages; 20 or less gives 2.
@@ -98,7 +98,7 @@ public class Shake : MonoBehaviour
         {
             // Moves 4% of the remaining gap each frame, so it eases in and counts as done within
             // 0.1 units.
-            transform.position = Vector3.Lerp(transform.position, targetPos, (fallspeed));
+            transform.position = Vector3.Lerp(transform.position, targetPos, fallspeed);
             float dist = Vector3.Distance(transform.position, targetPos);
             if (dist < 0.1f)
             {
@@ -124,7 +124,7 @@ public class Shake : MonoBehaviour
         // shakeTime counts frames, so the shake lasts longer at higher frame rates.
         if (readyForShake && shakeTime > 0)
         {
-            Vector3 v3position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+            Vector3 v3position = transform.position;
             v3position.x = (Mathf.Sin(Time.time * speed) * amount) + v3position.x;
             v3position.z = (Mathf.Sin(Time.time * speed) * amount) + v3position.z;
 
