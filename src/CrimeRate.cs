@@ -171,14 +171,14 @@ public class CrimeRate : MonoBehaviour
                 currentPoliceNum++;
                 // Spawn points are the children of this object's first child. Each extra car is
                 // offset i units to the right so cars do not overlap.
-                Transform spawnPointTemp = GetClosestEnemy(transform.GetChild(0));
-                var prefab = Instantiate(policeCarPrefab, spawnPointTemp.position + (spawnPointTemp.right * i), Quaternion.identity);
-                policeCar.Add(prefab);
+                Transform spawnPointTemp = GetClosestSpawnPoint(transform.GetChild(0));
+                var newPoliceCar = Instantiate(policeCarPrefab, spawnPointTemp.position + (spawnPointTemp.right * i), Quaternion.identity);
+                policeCar.Add(newPoliceCar);
                 // The officer must stay at child index 2 of the police car prefab.
-                policeAi.Add(prefab.transform.GetChild(2).gameObject);
+                policeAi.Add(newPoliceCar.transform.GetChild(2).gameObject);
                 gotNear.Add(false);
-                prefab.GetComponent<CarMotor>().crimeRate = this;
-                prefab.transform.GetChild(2).GetComponent<EnemyController>().crimeRate = this;
+                newPoliceCar.GetComponent<CarMotor>().crimeRate = this;
+                newPoliceCar.transform.GetChild(2).GetComponent<EnemyController>().crimeRate = this;
                 policeInsideCar.Add(false);
                 aiDistance.Add(0);
             }
@@ -190,17 +190,17 @@ public class CrimeRate : MonoBehaviour
     /// Returns the nearest child farther than minDistToSpawn, or null if none is. GetDistance
     /// returns plain distance, so minDistToSpawn is in world units.
     /// </summary>
-    Transform GetClosestEnemy(Transform enemies)
+    Transform GetClosestSpawnPoint(Transform spawnPoints)
     {
         Transform bestTarget = null;
         float closestDistance = Mathf.Infinity;
-        foreach (Transform potentialTarget in enemies)
+        foreach (Transform potentialTarget in spawnPoints)
         {
-            var dSqrToTarget = GetDistance(mainPlayer, potentialTarget);
+            var distanceToTarget = GetDistance(mainPlayer, potentialTarget);
 
-            if (dSqrToTarget < closestDistance && dSqrToTarget > minDistToSpawn)
+            if (distanceToTarget < closestDistance && distanceToTarget > minDistToSpawn)
             {
-                closestDistance = dSqrToTarget;
+                closestDistance = distanceToTarget;
                 bestTarget = potentialTarget;
             }
         }

@@ -226,10 +226,10 @@ public class DestroyRoadProps : MonoBehaviour
             }
             else if (col.tag == "Vehicle")
             {
-                CRPC.VehicleImpostor ped = col.gameObject.GetComponent<CRPC.VehicleImpostor>();
-                if (ped)
+                CRPC.VehicleImpostor vehicle = col.gameObject.GetComponent<CRPC.VehicleImpostor>();
+                if (vehicle)
                 {
-                    ped.AddWindPower();
+                    vehicle.AddWindPower();
                 }
             }
             else if (col.tag == "PoliceAI")

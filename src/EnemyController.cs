@@ -96,7 +96,7 @@ public class EnemyController : MonoBehaviour
                     nextFire = Time.time + Random.Range(1, 3) * fireRate;
                     m_Animator.SetFloat("Firing", 1);
                     // The Firing parameter is reset after one second.
-                    StartCoroutine(shootingIdeal());
+                    StartCoroutine(shootingIdle());
                     Shoot();
                 }
                 m_Animator.SetBool("IsShooting", true);
@@ -142,7 +142,7 @@ public class EnemyController : MonoBehaviour
         canShoot = true;
     }
 
-    IEnumerator shootingIdeal()
+    IEnumerator shootingIdle()
     {
         yield return new WaitForSeconds(1);
         m_Animator.SetFloat("Firing", 0);
@@ -172,15 +172,15 @@ public class EnemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// waitTime only acts as a switch: a value of 2 skips the push on the hips. The officer stops
+    /// windPower only acts as a switch: a value of 2 skips the push on the hips. The officer stops
     /// at once, turns to ragdoll, and reports its death after about 1.5 s.
     /// </summary>
-    IEnumerator WaitAndDeactiveGameObject(float waitTime = 1)
+    IEnumerator WaitAndDeactiveGameObject(float windPower = 1)
     {
         alive = false;
         yield return new WaitForSeconds(.5f);
         m_Animator.enabled = false;
-        if (waitTime != 2)
+        if (windPower != 2)
         {
             m_Animator.GetBoneTransform(HumanBodyBones.Hips).GetComponent<Rigidbody>().velocity = dir * Random.Range(20f, 10f);
         }
@@ -207,11 +207,11 @@ public class EnemyController : MonoBehaviour
     /// <summary>
     /// Awards 500 cash before the officer goes down.
     /// </summary>
-    public void AddWindPower(float i = 2)
+    public void AddWindPower(float power = 2)
     {
         UIManager.Instance.RecieveCash(500);
         GetComponent<AudioSource>().PlayOneShot(CRPC.PedestrianManager.PEDESTRIAN_MANAGER.GetRandomScreamAudio("male"));
         Debug.Log("Hit Found");
-        StartCoroutine(WaitAndDeactiveGameObject(i));
+        StartCoroutine(WaitAndDeactiveGameObject(power));
     }
 }

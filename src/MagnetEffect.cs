@@ -167,10 +167,10 @@ public class MagnetEffect : MonoBehaviour
 
             if (col.tag == "Vehicle")
             {
-                VehicleImpostor _g = col.gameObject.GetComponent<VehicleImpostor>();
-                if (_g)
+                VehicleImpostor vehicle = col.gameObject.GetComponent<VehicleImpostor>();
+                if (vehicle)
                 {
-                    _g.AddWindPower();
+                    vehicle.AddWindPower();
                 }
             }
 
@@ -200,12 +200,12 @@ public class MagnetEffect : MonoBehaviour
             }
             if (col.tag == "HumanArea")
             {
-                Pedestrian _g = col.gameObject.GetComponent<Pedestrian>();
-                if (_g)
+                Pedestrian ped = col.gameObject.GetComponent<Pedestrian>();
+                if (ped)
                 {
                     // The pedestrian is thrown away from this object.
-                    Vector3 dir = _g.transform.position - transform.position;
-                    _g.Hit(dir, 2, 1000, true, false, false, true, "Hit from wind");
+                    Vector3 dir = ped.transform.position - transform.position;
+                    ped.Hit(dir, 2, 1000, true, false, false, true, "Hit from wind");
                 }
             }
 

@@ -39,8 +39,8 @@ public class MoveObject : WaypointProgressTracker
             // the tracker's target.
             transform.Translate(transform.forward * Time.deltaTime * carSpeed, Space.World);
 
-            var targetRotation = target.position - transform.position;
-            var rotation = Quaternion.LookRotation(targetRotation);
+            var targetDirection = target.position - transform.position;
+            var rotation = Quaternion.LookRotation(targetDirection);
             transform.rotation = Quaternion.Lerp(transform.rotation, rotation, Time.deltaTime);
             Debug.Log(progressNum + " " + targetWaypoint);
             if (Mathf.Clamp(progressNum, 0f, circuit.Length) == targetWaypoint)
@@ -54,15 +54,15 @@ public class MoveObject : WaypointProgressTracker
 
     public void GetNearestWayPoint()
     {
-        GetClosestEnemy(circuit.Waypoints);
+        GetClosestWaypoint(circuit.Waypoints);
     }
 
-    Transform GetClosestEnemy(Transform[] enemies)
+    Transform GetClosestWaypoint(Transform[] waypoints)
     {
         Transform bestTarget = null;
         float closestDistanceSqr = Mathf.Infinity;
         Vector3 currentPosition = mainPlayer.position;
-        foreach (Transform potentialTarget in enemies)
+        foreach (Transform potentialTarget in waypoints)
         {
             Vector3 directionToTarget = potentialTarget.position - currentPosition;
             float dSqrToTarget = directionToTarget.sqrMagnitude;
