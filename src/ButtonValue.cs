@@ -15,8 +15,7 @@ public class mealPropertise
 		// A price of 12 is shown as " $ 12".
 		mealPrice.text = " $ " + mcp.MealPrice;
 		mealName.text = mcp.MealName;
-		// Concatenating with an empty string turns the calorie count into text.
-		mealCalorie.text = string.Empty + mcp.MealCalorie;
+		mealCalorie.text = mcp.MealCalorie.ToString();
 	}
 }
 
